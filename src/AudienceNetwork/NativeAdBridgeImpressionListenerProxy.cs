@@ -1,0 +1,30 @@
+#if UNITY_ANDROID
+using System;
+using UnityEngine;
+
+namespace AudienceNetwork
+{
+    class NativeAdBridgeImpressionListenerProxy : AndroidJavaProxy
+    {
+      private NativeAd nativeAd;
+
+      private AndroidJavaObject bridgedNativeAd;
+
+      public NativeAdBridgeImpressionListenerProxy(NativeAd nativeAd, AndroidJavaObject bridgedNativeAd)
+        : base("com.facebook.ads.ImpressionListener")
+      {
+        this.nativeAd = nativeAd;
+        this.bridgedNativeAd = bridgedNativeAd;
+      }
+
+      void onLoggingImpression(AndroidJavaObject ad)
+      {
+        nativeAd.executeOnMainThread((Action) (() => {
+            if (nativeAd.NativeAdWillLogImpression != null) {
+                nativeAd.NativeAdWillLogImpression();
+            }
+        }));
+      }
+    }
+}
+#endif
