@@ -65,7 +65,7 @@ public class ObjMove : MonoBehaviour {
 
 	void OnSoundDinosaur(){
 		try {
-			SoundController.instan.PlaySound (TypeOnOffSound.SoundSingle, CallSound.instan.getClip._DinasaurShouted);
+			CallSound.instan.PlaySound (CallSound.instan.getClip._DinasaurShouted, TypeOnOffSound.SoundSingle);
 		} catch {
 			
 		}

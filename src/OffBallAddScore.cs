@@ -182,7 +182,7 @@ public class OffBallAddScore : MonoBehaviour
         foreach (GameObject obj in lis_ObjBust)
         {
             TypeBall typeBall = obj.GetComponent<BallInterface>().GetTypeBall();
-            if (typeBall == TypeBall.Normal)
+            if (typeBall == TypeBall.normal)
             {
                 Transform tra_phao = obj.transform.GetChild(2);
                 if (tra_phao != null && tra_phao.gameObject.name.Contains("phao") && tra_phao.gameObject.activeInHierarchy)

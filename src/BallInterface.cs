@@ -1,0 +1,5 @@
+public interface BallInterface
+{
+    TypeBall GetTypeBall();
+    void SetPosThis();
+}

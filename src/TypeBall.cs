@@ -1,0 +1,4 @@
+public enum TypeBall
+{
+    normal, bomb, arrow, x2, x4, Shake
+}

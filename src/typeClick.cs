@@ -1,0 +1,4 @@
+public enum typeClick
+{
+    dragScreen, clickUpScreen, clickPause
+}
