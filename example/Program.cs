@@ -13,6 +13,7 @@ public static class Program
         Start();
         string line;
         while ((line = Console.ReadLine()) != null) Run(line);
+        Engine.Quit();
     }
 
     public static void Start()
@@ -85,6 +86,7 @@ public static class Program
         foreach (var p in Engine.Prefs) Console.WriteLine("pref " + p.Key + "=" + p.Value);
         foreach (var egg in GameData.GetLisObjBallDisplay())
         {
+            if (egg == null) continue;
             Vector3 v = egg.transform.position;
             if (v.y < GameData.posYToBallOnScreen) Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "egg {0} {1:F2} {2:F2}", egg.name, v.x, v.y));
         }

@@ -100,6 +100,13 @@ namespace UnityEngine
             TouchScreenKeyboard.last.text = text;
             TouchScreenKeyboard.last.done = true;
         }
+        /// <summary>
+        /// Before the program ends: waits for the web requests still in flight.
+        /// </summary>
+        public static void Quit()
+        {
+            lock (WWW.inFlight) System.Threading.Tasks.Task.WaitAll(WWW.inFlight.ToArray());
+        }
         public static void Run(float seconds)
         {
             for (int i = (int)Math.Round(seconds / step); i > 0; i--) Frame();

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -68,10 +69,11 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        internal static readonly List<Task> inFlight = new List<Task>();
         internal volatile bool isDone;
         public WWW(string url)
         {
-            client.GetAsync(url).ContinueWith(t => isDone = true);
+            lock (inFlight) inFlight.Add(client.GetAsync(url).ContinueWith(t => isDone = true));
         }
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
     }
