@@ -51,7 +51,7 @@ public static class Program
                 Engine.Run(Number(w[1]));
                 break;
             case "type":
-                Engine.Type(line.Trim().Length > 5 ? line.Trim().Substring(5) : string.Empty);
+                Engine.Type(string.Join(" ", w, 1, w.Length - 1));
                 Engine.Frame();
                 break;
             case "show":

@@ -19,7 +19,7 @@ static class Play
     /// What the ranking server stand-in wrote, one line a request: the game reaches it through the
     /// http_proxy setting, set before the first request.
     /// </summary>
-    public static readonly List<string> Scores = new List<string>();
+    static readonly List<string> Scores = new List<string>();
 
     [ModuleInitializer]
     internal static void ListenForScores()
@@ -139,15 +139,6 @@ static class Play
         {
             egg.SetActive(false);
             GameData.MinusBallDisplay(egg);
-        }
-    }
-
-    public static T Field<T>(object target, string name)
-    {
-        for (var t = target.GetType(); ; t = t.BaseType)
-        {
-            var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) return (T)f.GetValue(target);
         }
     }
 }

@@ -123,8 +123,7 @@ namespace UnityEngine
 
             foreach (var m in toStart.ToArray())
             {
-                if (m.destroyed) toStart.Remove(m);
-                else if (m.wokeAt < frame && m.enabled && m.gameObject.activeInHierarchy)
+                if (m.wokeAt < frame && m.enabled && m.gameObject.activeInHierarchy)
                 {
                     toStart.Remove(m);
                     m.started = true;
@@ -137,14 +136,14 @@ namespace UnityEngine
             if (Input.GetMouseButtonUp(0) && Physics.Raycast(new Ray { origin = pointer }, out hit)) Send(hit.collider.gameObject, "OnMouseUp", null);
             foreach (var m in updaters.ToArray())
             {
-                if (m.started && m.enabled && !m.destroyed && m.gameObject.activeInHierarchy) Call(m, "Update");
+                if (m.started && m.enabled && m.gameObject.activeInHierarchy) Call(m, "Update");
             }
             foreach (var i in invokes.ToArray())
             {
                 if (i.at > now || !invokes.Contains(i)) continue;
                 if (i.repeat > 0) i.at += i.repeat;
                 else invokes.Remove(i);
-                if (!i.owner.destroyed && i.owner.gameObject.activeInHierarchy) Call(i.owner, i.method);
+                if (i.owner.gameObject.activeInHierarchy) Call(i.owner, i.method);
             }
             foreach (var c in coroutines.ToArray())
             {
@@ -178,14 +177,13 @@ namespace UnityEngine
             var entered = new List<(Collider2D, Collider2D)>();
             foreach (var b in moving)
             {
-                CircleCollider2D circle = b.GetComponent<CircleCollider2D>();
-                Collider2D c = circle;
+                var c = b.GetComponent<CircleCollider2D>();
                 if (c == null || !c.enabled) continue;
                 foreach (var o in colliders)
                 {
                     if (o.gameObject == b.gameObject || !o.enabled || !(o is CircleCollider2D oc) || !o.gameObject.activeInHierarchy) continue;
-                    if (Vector2.Distance(c.transform.position, o.transform.position) >= c.transform.Radius(circle.radius) + o.transform.Radius(oc.radius)) continue;
-                    var key = RuntimeHelpers.GetHashCode(c) < RuntimeHelpers.GetHashCode(o) ? (c, o) : (o, c);
+                    if (Vector2.Distance(c.transform.position, o.transform.position) >= c.transform.Radius(c.radius) + o.transform.Radius(oc.radius)) continue;
+                    var key = RuntimeHelpers.GetHashCode(c) < RuntimeHelpers.GetHashCode(o) ? ((Collider2D)c, o) : (o, c);
                     if (touching.Add(key) && !contacts.Contains(key)) entered.Add((c, o));
                 }
             }
