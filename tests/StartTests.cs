@@ -1,5 +1,4 @@
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -51,7 +50,7 @@ public class StartTests
 
         Play.Shoot(target.transform.position, 1);
 
-        Assert.Equal("30", Play.Find("ScoreText").GetComponent<TextMeshPro>().text);
+        Assert.Equal("30", Play.Text("ScoreText"));
         foreach (var egg in new[] { target, above, shot })
         {
             Assert.DoesNotContain(egg, Play.Display);
