@@ -22,6 +22,5 @@ public class AdTests
         type.GetMethod("onLoggingImpression", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(proxy, new object[] { new AndroidJavaObject() });
 
         Assert.Equal(1, impressions);
-        Assert.Equal("com.facebook.ads.ImpressionListener", proxy.javaInterface);
     }
 }

@@ -29,7 +29,7 @@ public class AdventureTests
         for (int i = 0; i < 3; i++)
         {
             // Shots off to the side land nowhere.
-            Play.Shoot(new Vector3(4.5f, -3), 1);
+            Play.Shoot(new Vector3(4.5f, -3, 0), 1);
             Assert.Equal("Green", GameData.obj_EggToGun.name);
         }
     }
@@ -61,22 +61,23 @@ public class AdventureTests
     {
         Play.NewGame("PlayAdventure", 1);
 
-        string printed = Play.Shoot(new Vector3(0, 9), 1.5f) + Play.Run("show");
+        string printed = Play.Shoot(new Vector3(0, 9, 0), 1.5f) + Play.Run("show");
 
         Assert.Empty(Play.Display);
         Assert.True(GameData.isEndGame);
-        Assert.True(Play.Find("EndGameAdventure").activeSelf);
+        Assert.True(Play.Find("EndGameAdventure").activeInHierarchy);
         Assert.Equal(Play.Text("ScoreText"), Play.Text("ScoreEnd"));
         Assert.Contains("pref StarMap1=3", printed);
         Assert.Contains("pref UnlockMap=2", printed);
         Assert.Contains("sound _StarEndGameAdventure", printed);
 
-        // Again, after 30 s of play: two stars, and map 1 is no longer the furthest unlocked.
+        // Again, after 30 s of play and with map 3 already unlocked: two stars, and no unlock.
+        GameData.SetMapUnlock(3);
         Play.Run("scene PlayAdventure 1");
         GameData.timeStartGame = Time.time - 30;
-        Play.Shoot(new Vector3(0, 9), 1.5f);
+        Play.Shoot(new Vector3(0, 9, 0), 1.5f);
         Assert.Equal(2, GameData.GetStarInMap(1));
-        Assert.Equal(2, GameData.GetMapUnlock());
+        Assert.Equal(3, GameData.GetMapUnlock());
     }
 
     [Fact]
@@ -87,7 +88,7 @@ public class AdventureTests
         Play.Run("wait 10");
 
         Assert.True(GameData.isEndGame);
-        Assert.True(Play.Find("EndGameAdventure").activeSelf);
+        Assert.True(Play.Find("EndGameAdventure").activeInHierarchy);
         var next = Play.Find("NextLevel");
         Assert.False(next.GetComponent<BoxCollider>().enabled);
         Assert.Equal("NextLevelOff", next.GetComponent<SpriteRenderer>().sprite.name);

@@ -14,7 +14,7 @@ public class ClassicTests
     /// </summary>
     static GameObject LoadSpecial(TypeBall type)
     {
-        Play.Shoot(new Vector3(0, 9), 0.05f);
+        Play.Shoot(new Vector3(0, 9, 0), 0.05f);
         GameData.typeBallCallNext = type;
         Play.Run("wait 1");
         return GameData.obj_EggToGun;
@@ -49,7 +49,7 @@ public class ClassicTests
         GameData.typeEggMax = 4;
         // The lowest egg has come under posYToDisplayBomb.
         GameData.ballYMin = -1;
-        Play.Shoot(new Vector3(0, 9), 1);
+        Play.Shoot(new Vector3(0, 9, 0), 1);
         Assert.Equal("Bomb", GameData.obj_EggToGun.name);
         Assert.True(Shown("BGBomb"));
         var grid = Play.Find("Eggs").transform;
@@ -110,19 +110,19 @@ public class ClassicTests
         Play.Shoot(shake.transform.position, 1);
         Assert.True(GameData.isEatBallShake);
 
-        Play.Shoot(new Vector3(0, 9), 0);
+        Play.Shoot(new Vector3(0, 9, 0), 0);
 
         var bird = Play.Find("Bird").transform;
         Assert.True(GameData.isDisplayBirdAddNewBall);
         Assert.Equal(Scenes.colours[3], bird.GetChild(0).GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
         var xs = new List<float>();
-        for (int i = 0; i < 60 && bird.gameObject.activeSelf; i++)
+        for (int i = 0; i < 60 && bird.gameObject.activeInHierarchy; i++)
         {
             Play.Run("wait 0.1");
             if (bird.position.x > -100) xs.Add(bird.position.x);
         }
         Assert.True(xs.Min() < -5 && xs.Max() > 5);
-        Assert.False(bird.gameObject.activeSelf);
+        Assert.False(bird.gameObject.activeInHierarchy);
         Assert.Equal(4, GameData.typeEggMax);
         Play.Run("wait 4");
         Assert.Contains(Play.Display, e => e.name == Scenes.colours[3]);
@@ -133,7 +133,7 @@ public class ClassicTests
     {
         Play.NewGame();
         GameData.isEatBallShake = true;
-        Play.Shoot(new Vector3(0, 9), 1.5f);
+        Play.Shoot(new Vector3(0, 9, 0), 1.5f);
         GameObject egg = GameData.obj_EggToGun, bird = Play.Find("Bird"), part = Play.Find("NBNB_Part0");
         Play.Run("down 0 9", "up 0 9");
         // The egg's flight reaches the part.
@@ -147,7 +147,7 @@ public class ClassicTests
         Assert.Null(part.transform.parent);
         Assert.Equal(GameData.speedFalling, egg.GetComponent<Rigidbody2D>().gravityScale);
         Play.Run("wait 1.5");
-        Assert.False(bird.activeSelf);
+        Assert.False(bird.activeInHierarchy);
         Assert.False(GameData.isDisplayBirdAddNewBall);
         Assert.Equal(3, GameData.typeEggMax);
     }
@@ -167,7 +167,7 @@ public class ClassicTests
         Assert.All(Play.Display, e => Assert.True(e.transform.position.y < GameData.posYToDisplayBall));
         // A step up, as a bomb makes, leaves the lowest egg above yCheckIncreaseSpeed at the next landing.
         CreatAndMoveBall.instan.MoveUpWhenBomb();
-        Play.Shoot(new Vector3(0, 9), 1);
+        Play.Shoot(new Vector3(0, 9, 0), 1);
         y = grid.position.y;
         Play.Run("wait 1");
         Assert.Equal(y - 60 * 4 * GameData.speedMoveBall, grid.position.y, 2);
@@ -183,15 +183,22 @@ public class ClassicTests
         Play.Run("wait 0.5");
         Assert.NotEqual(seen, lowest.enabled);
 
+        // Moved up while the row is off, with the lowest egg just above the line: the row is shown
+        // at once and stays shown.
+        while (lowest.enabled) Engine.Frame();
+        Play.Find("Eggs").transform.position += new Vector3(0, 0.1f, 0);
         CreatAndMoveBall.instan.MoveUpWhenBomb();
-        Assert.DoesNotContain("END GAME", Play.Run("wait " + (GameData.timeDelayEndgame + 1)));
-        Assert.True(lowest.enabled);
+        for (int i = 0; i < 5; i++, Play.Run("wait 0.25")) Assert.True(lowest.enabled);
+        Assert.DoesNotContain("END GAME", Play.Run("wait " + GameData.timeDelayEndgame));
 
         string printed = Play.Run("wait 13");
         Assert.Contains("END GAME", printed);
         Assert.Contains("sound _EndGame", printed);
         Assert.True(GameData.isEndGame);
         Assert.True(Shown("EndGame"));
+        // No flicker outlives its countdown: once the game has ended the row keeps its look.
+        bool look = lowest.enabled;
+        for (int i = 0; i < 5; i++, Play.Run("wait 0.25")) Assert.Equal(look, lowest.enabled);
     }
 
     [Fact]
@@ -282,9 +289,9 @@ public class ClassicTests
 
         var popup = Object.Instantiate(Play.Find("ScoreAdd"));
         Play.Run("wait 0.9");
-        Assert.True(popup.activeSelf);
+        Assert.True(popup.activeInHierarchy);
         Play.Run("wait 0.2");
-        Assert.False(popup.activeSelf);
+        Assert.False(popup.activeInHierarchy);
 
         DisplayItemEatting.instan.OnItem(TypeBall.x2);
         var icon = Play.Find("X2Item").transform.GetChild(0);

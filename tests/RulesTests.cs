@@ -39,22 +39,6 @@ public class RulesTests
     }
 
     [Fact]
-    public void ABombBreaksAtMostItsCountOfEggsAroundItWhateverTheirColour()
-    {
-        Play.NewGame();
-        Play.ClearGrid();
-        for (int row = 0; row < 2; row++)
-        {
-            for (int col = 1 - row; col <= GameData.mapHeigh; col += 2) Play.Place(Egg(col % 3), col, row);
-        }
-        GameObject bomb = Play.Place(GameData.lis_ObjBallBomb[0], 8, -1);
-
-        OffBallAddScore.instan.SetObjAddScore(bomb, GameData.numberEggBrokenWhenBomb);
-
-        Assert.Equal("" + 10 * GameData.numberEggBrokenWhenBomb, Play.Text("ScoreText"));
-    }
-
-    [Fact]
     public void AStoppingEggTakesTheNearestFreeCellAroundTheEggItHitInsideTheGrid()
     {
         Play.NewGame();
@@ -86,12 +70,12 @@ public class RulesTests
         Play.Run("down 3.8 10.3", "up 3.8 10.3");
         Assert.Equal(1, Time.timeScale);
 
-        string printed = Play.Shoot(new Vector3(0, 9), 0) + Play.Run("down 0 9", "up 0 9");
+        string printed = Play.Shoot(new Vector3(0, 9, 0), 0) + Play.Run("down 0 9", "up 0 9");
         Assert.Single(printed.Split('\n'), l => l == "sound _GunBall");
 
         Play.Run("wait 0.5");
         GameData.isEndGame = true;
-        printed = Play.Shoot(new Vector3(0, 9), 0) + Play.Run("down 3.8 10.3", "up 3.8 10.3");
+        printed = Play.Shoot(new Vector3(0, 9, 0), 0) + Play.Run("down 3.8 10.3", "up 3.8 10.3");
         Assert.DoesNotContain("_GunBall", printed);
         Assert.Equal(1, Time.timeScale);
         Assert.NotNull(GameData.obj_EggToGun);

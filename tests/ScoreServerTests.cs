@@ -7,7 +7,7 @@ public class ScoreServerTests
     public void AClassicGameThatEndsSendsTheNameAndScoreThroughTheProxySetting()
     {
         Play.NewGame();
-        Play.Shoot(new Vector3(0, 9), 1);
+        Play.Shoot(new Vector3(0, 9, 0), 1);
 
         Play.Run("wait 15", "type Cy");
 

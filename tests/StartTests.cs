@@ -57,7 +57,7 @@ public class StartTests
             Assert.Equal(RigidbodyConstraints2D.None, egg.GetComponent<Rigidbody2D>().constraints);
         }
         Play.Run("wait 2");
-        Assert.False(target.activeSelf);
+        Assert.False(target.activeInHierarchy);
     }
 
     [Fact]
@@ -66,7 +66,7 @@ public class StartTests
         Play.NewGame();
         GameObject first = GameData.obj_EggToGun;
 
-        string printed = Play.Shoot(new Vector3(0, 9), 0.1f);
+        string printed = Play.Shoot(new Vector3(0, 9, 0), 0.1f);
         Assert.Contains("sound _GunBall", printed);
         Assert.Null(GameData.obj_EggToGun);
 

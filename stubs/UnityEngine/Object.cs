@@ -50,7 +50,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
             transform = AddComponent<Transform>();
         }
-        public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
             get { return active && !asset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -119,10 +118,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, at = Engine.now + time, repeat = repeatRate });
-        }
-        public void CancelInvoke()
-        {
-            Engine.invokes.RemoveAll(i => i.owner == this);
         }
         public void CancelInvoke(string methodName)
         {

@@ -97,8 +97,7 @@ namespace UnityEngine
 
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+        public AndroidJavaProxy(string javaInterface) { }
     }
 }
 
