@@ -65,7 +65,7 @@ public class AdventureTests
 
         Assert.Empty(Play.Display);
         Assert.True(GameData.isEndGame);
-        Assert.True(Play.Find("EndGameAdventure").activeInHierarchy);
+        Assert.True(Play.Shown("EndGameAdventure"));
         Assert.Equal(Play.Text("ScoreText"), Play.Text("ScoreEnd"));
         Assert.Contains("pref StarMap1=3", printed);
         Assert.Contains("pref UnlockMap=2", printed);
@@ -88,7 +88,7 @@ public class AdventureTests
         Play.Run("wait 10");
 
         Assert.True(GameData.isEndGame);
-        Assert.True(Play.Find("EndGameAdventure").activeInHierarchy);
+        Assert.True(Play.Shown("EndGameAdventure"));
         var next = Play.Find("NextLevel");
         Assert.False(next.GetComponent<BoxCollider>().enabled);
         Assert.Equal("NextLevelOff", next.GetComponent<SpriteRenderer>().sprite.name);

@@ -32,11 +32,6 @@ public class ClassicTests
         return Play.Shoot(target.transform.position, 1);
     }
 
-    static bool Shown(string name)
-    {
-        return Play.Find(name).activeInHierarchy;
-    }
-
     static string SpiderLook()
     {
         return Play.Find("Spider").GetComponent<SpriteRenderer>().sprite.name;
@@ -51,7 +46,7 @@ public class ClassicTests
         GameData.ballYMin = -1;
         Play.Shoot(new Vector3(0, 9, 0), 1);
         Assert.Equal("Bomb", GameData.obj_EggToGun.name);
-        Assert.True(Shown("BGBomb"));
+        Assert.True(Play.Shown("BGBomb"));
         var grid = Play.Find("Eggs").transform;
         float y = grid.position.y;
         int score = int.Parse(Play.Text("ScoreText"));
@@ -73,11 +68,11 @@ public class ClassicTests
 
         Assert.Equal(2, GameData.scoreX);
         Assert.Contains(Engine.Objects, o => o.name == "Text" && o.GetComponent<TextMeshPro>().text == "x2 60");
-        Assert.True(Shown("X2Item"));
+        Assert.True(Play.Shown("X2Item"));
         Assert.Equal("SpiderAwake", SpiderLook());
         Play.Run("wait " + GameData.timeDiplayX);
         Assert.Equal(1, GameData.scoreX);
-        Assert.False(Shown("X2Item"));
+        Assert.False(Play.Shown("X2Item"));
         Assert.Equal("SpiderSleep", SpiderLook());
     }
 
@@ -90,10 +85,10 @@ public class ClassicTests
         PopWithShot();
 
         Assert.True(GameData.isArrowing);
-        Assert.True(Shown("ArrowItem"));
+        Assert.True(Play.Shown("ArrowItem"));
         Play.Run("down 0 9", "wait 0.1");
-        Assert.True(Shown("ArrowLong"));
-        Assert.False(Shown("Arrow"));
+        Assert.True(Play.Shown("ArrowLong"));
+        Assert.False(Play.Shown("Arrow"));
         Play.Run("wait " + GameData.timeDisplayArrow);
         Assert.False(GameData.isArrowing);
     }
@@ -195,7 +190,7 @@ public class ClassicTests
         Assert.Contains("END GAME", printed);
         Assert.Contains("sound _EndGame", printed);
         Assert.True(GameData.isEndGame);
-        Assert.True(Shown("EndGame"));
+        Assert.True(Play.Shown("EndGame"));
         // No flicker outlives its countdown: once the game has ended the row keeps its look.
         bool look = lowest.enabled;
         for (int i = 0; i < 5; i++, Play.Run("wait 0.25")) Assert.Equal(look, lowest.enabled);
@@ -210,7 +205,7 @@ public class ClassicTests
 
         Assert.Contains("ad interstitial", Play.Run("down 3.8 10.3", "up 3.8 10.3"));
         Assert.Equal(0, Time.timeScale);
-        Assert.True(Shown("PausePanel"));
+        Assert.True(Play.Shown("PausePanel"));
         Assert.Equal("PausePaused", look.sprite.name);
         float y = grid.position.y;
         Play.Run("wait 1");
@@ -218,7 +213,7 @@ public class ClassicTests
 
         Play.Run("down 3.8 10.3", "up 3.8 10.3", "wait 0.5");
         Assert.Equal(1, Time.timeScale);
-        Assert.False(Shown("PausePanel"));
+        Assert.False(Play.Shown("PausePanel"));
         Assert.Equal("PauseNormal", look.sprite.name);
         Assert.True(grid.position.y < y);
 
@@ -233,7 +228,7 @@ public class ClassicTests
         Assert.Contains("END GAME", Play.Run("wait 15"));
         string user = GameData.GetNameClient();
         Assert.Matches("^User_[0-9]+$", user);
-        Assert.True(Shown("InputName"));
+        Assert.True(Play.Shown("InputName"));
         Assert.Equal("1000", Play.Text("HighestScore"));
         Assert.Equal("0", Play.Text("ScorePlayer"));
         Assert.Single(Play.ScoresFor(user, 1));
@@ -242,17 +237,17 @@ public class ClassicTests
         Play.Run("type Ann", "wait 0.1");
         Assert.Equal("Ann", GameData.GetNameClient());
         Assert.Equal("Ann", Play.Text("Name"));
-        Assert.False(Shown("InputName"));
+        Assert.False(Play.Shown("InputName"));
         Assert.StartsWith("score uName=Ann uScore=0 ", Play.ScoresFor("Ann", sent + 1).Last());
 
         Play.Run("down 0 6", "up 0 6", "wait 0.1");
-        Assert.True(Shown("InputName"));
+        Assert.True(Play.Shown("InputName"));
         Play.Run("type");
         Assert.Equal("Ann", GameData.GetNameClient());
         Assert.Equal(sentEmpty + 1, Play.ScoresFor(string.Empty, sentEmpty + 1).Count);
 
         Play.Run("down 0 6", "up 0 6", "wait 0.1", "down 3 9.5", "up 3 9.5");
-        Assert.False(Shown("InputName"));
+        Assert.False(Play.Shown("InputName"));
     }
 
     [Fact]
@@ -265,7 +260,7 @@ public class ClassicTests
         string printed = Play.Run("wait 15");
 
         Assert.Contains("ad interstitial", printed);
-        Assert.False(Shown("InputName"));
+        Assert.False(Play.Shown("InputName"));
         Assert.Single(Play.ScoresFor("Bea", 1));
         Assert.Contains("scene LoadGame", Play.Run("down 1.5 1", "up 1.5 1"));
         Play.Run("scene PlayClassic", "wait 15");

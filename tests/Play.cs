@@ -96,6 +96,11 @@ static class Play
         return Engine.Objects.First(o => o.name == name);
     }
 
+    public static bool Shown(string name)
+    {
+        return Find(name).activeInHierarchy;
+    }
+
     /// <summary>
     /// Every egg on display gets the colour (its name), so none joins the eggs that a test colours.
     /// </summary>
