@@ -21,7 +21,7 @@ public class CreatAndMoveBall : MonoBehaviour
     private bool isCollisionYEndGame;
     private GameObject ballMinY;
     private List<GameObject> lisBallMinY = new List<GameObject>();
-    private Coroutine cor_ME, cor_DelayEndGame, cor_Flicker;
+    private Coroutine cor_ME, cor_DelayEndGame, cor_Flicker, cor_Speed;
 
 
 
@@ -65,6 +65,7 @@ public class CreatAndMoveBall : MonoBehaviour
     }
     public void MoveUpWhenBomb()
     {
+        if (cor_Speed != null) { StopCoroutine(cor_Speed); }
         StartCoroutine(MoveUpBombAndDown());
     }
     /// <summary>
@@ -90,7 +91,8 @@ public class CreatAndMoveBall : MonoBehaviour
             GameData.ballYMin = ballMinY.transform.position.y;
             if (ballMinY.transform.position.y > yCheckIncreaseSpeed)
             {
-                StartCoroutine(MoveInAndDe());
+                if (cor_Speed != null) { StopCoroutine(cor_Speed); }
+                cor_Speed = StartCoroutine(MoveInAndDe());
                 isCollisionYEndGame = false;
             }
             if (isCollisionYEndGame)
@@ -154,7 +156,9 @@ public class CreatAndMoveBall : MonoBehaviour
         }
         else
         {
-            // Lets CheckChangeSpeedMove cancel the countdown if the eggs move back up.
+            // Lets CheckChangeSpeedMove cancel the countdown if the eggs move back up. A running
+            // speed-up is stopped, so its end can't cancel it.
+            if (cor_Speed != null) { StopCoroutine(cor_Speed); }
             isCollisionYEndGame = true;
             cor_DelayEndGame = StartCoroutine(DelayGameOver());
         }
@@ -168,7 +172,7 @@ public class CreatAndMoveBall : MonoBehaviour
         var lisObj = GameData.GetLisObjBallDisplay();
         foreach (var obj in lisObj)
         {
-            if (Mathf.Abs(obj.transform.position.y - ballMinY.transform.position.y) < 0.1f)
+            if (obj != null && Mathf.Abs(obj.transform.position.y - ballMinY.transform.position.y) < 0.1f)
             {
                 lisBallMinY.Add(obj);
             }

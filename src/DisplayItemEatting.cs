@@ -7,20 +7,25 @@ public class DisplayItemEatting : MonoBehaviour {
   GameObject obj_ArrowRotation, obj_X2Rotation, obj_X4Rotation;
   [SerializeField]
   Transform tra_PointCheck;
+  Coroutine cor_Arrow, cor_X;
   void Awake() {
     if (instan == null) instan = this;
   }
   /// <summary>
   /// Each effect shows the spider and a rotating item until its timer ends, then restores its flag.
+  /// A newer arrow, or a newer x2 or x4, ends the earlier one's timer; the spider sleeps once none
+  /// is left.
   /// </summary>
   public void OnItem(TypeBall type) {
     if (type == TypeBall.arrow) {
       Debug.Log("Băt đàu time arrow");
       Spider.instan.OnOffSpider(true);
       GameData.isArrowing = true;
-      StartCoroutine(DisplayObj(obj_ArrowRotation, GameData.timeDisplayArrow, () => {
+      if (cor_Arrow != null) StopCoroutine(cor_Arrow);
+      cor_Arrow = StartCoroutine(DisplayObj(obj_ArrowRotation, GameData.timeDisplayArrow, () => {
         GameData.isArrowing = false;
-        Spider.instan.OnOffSpider(false);
+        cor_Arrow = null;
+        if (cor_X == null) Spider.instan.OnOffSpider(false);
         Debug.Log("Het time arrow");
       }));
     }
@@ -28,9 +33,11 @@ public class DisplayItemEatting : MonoBehaviour {
       Debug.Log("Băt đàu time X2");
       Spider.instan.OnOffSpider(true);
       GameData.scoreX = 2;
-      StartCoroutine(DisplayObj(obj_X2Rotation, GameData.timeDiplayX, () => {
+      StopX();
+      cor_X = StartCoroutine(DisplayObj(obj_X2Rotation, GameData.timeDiplayX, () => {
         Debug.Log("Het time x2");
-        Spider.instan.OnOffSpider(false);
+        cor_X = null;
+        if (cor_Arrow == null) Spider.instan.OnOffSpider(false);
         GameData.scoreX = 1;
       }));
     }
@@ -38,11 +45,19 @@ public class DisplayItemEatting : MonoBehaviour {
       Debug.Log("Băt đàu time X4");
       Spider.instan.OnOffSpider(true);
       GameData.scoreX = 4;
-      StartCoroutine(DisplayObj(obj_X4Rotation, GameData.timeDiplayX, () => {
+      StopX();
+      cor_X = StartCoroutine(DisplayObj(obj_X4Rotation, GameData.timeDiplayX, () => {
         GameData.scoreX = 1;
-        Spider.instan.OnOffSpider(false);
+        cor_X = null;
+        if (cor_Arrow == null) Spider.instan.OnOffSpider(false);
       }));
     }
+  }
+  void StopX() {
+    if (cor_X == null) return;
+    StopCoroutine(cor_X);
+    obj_X2Rotation.SetActive(false);
+    obj_X4Rotation.SetActive(false);
   }
   IEnumerator DisplayObj(GameObject obj, float timeDisplay, System.Action actionCallBack = null) {
     // Waits while any collider on layer 1 lies within radius 2 of the check point before starting

@@ -107,5 +107,6 @@ public class EndGame : MonoBehaviour
             "&uAvatar=123&uFacebookId=123456";
         WWW www = new WWW(url);
         yield return www;
+        www.Dispose();
     }
 }

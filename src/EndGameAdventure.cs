@@ -32,13 +32,15 @@ public class EndGameAdventure : MonoBehaviour {
     obj_BtnNextLevel.GetComponent<SpriteRenderer>().sprite = spr_OffNextLevel;
   }
   /// <summary>
-  /// Star count drives the animator, saves this level's stars, and unlocks the next level only when
-  /// the current one is the furthest unlocked.
+  /// Star count drives the animator, saves this level's stars when they beat its best, and unlocks
+  /// the next level only when the current one is the furthest unlocked.
   /// </summary>
   public void Win() {
     int star = GetStar();
     GetComponent<Animator>().SetInteger("Star", star);
-    GameData.SetStarMap(GameData.mapToPlayAdventure, star);
+    if (star > GameData.GetStarInMap(GameData.mapToPlayAdventure)) {
+      GameData.SetStarMap(GameData.mapToPlayAdventure, star);
+    }
     if (GameData.mapToPlayAdventure == GameData.GetMapUnlock()) {
       GameData.SetMapUnlock(GameData.mapToPlayAdventure + 1);
     }

@@ -54,9 +54,10 @@ public class StateManager : MonoBehaviour
         if (!GameData.isEndGame)
         {
             // The next state is chosen from the current one, then its method runs even when the
-            // state has not changed.
+            // state has not changed, save pause (3), which runs once until it is left.
+            int stateLast = GetStateIndex();
             SetStateIndex(SetNextState(type));
-            CallMethodState(GetStateIndex());
+            if (stateLast != 3 || GetStateIndex() != 3) CallMethodState(GetStateIndex());
         }
     }
     private void State1()

@@ -57,7 +57,7 @@ public class AdventureTests
     }
 
     [Fact]
-    public void ClearingAMapShowsTheScoreAndStoresItsStarsUnlockingTheNextMapOnce()
+    public void ClearingAMapShowsTheScoreAndStoresItsBestStarsUnlockingTheNextMapOnce()
     {
         Play.NewGame("PlayAdventure", 1);
 
@@ -71,12 +71,17 @@ public class AdventureTests
         Assert.Contains("pref UnlockMap=2", printed);
         Assert.Contains("sound _StarEndGameAdventure", printed);
 
-        // Again, after 30 s of play and with map 3 already unlocked: two stars, and no unlock.
+        // Again, after 30 s of play and with map 3 already unlocked: two stars, stored only over a
+        // lower best, and no unlock.
         GameData.SetMapUnlock(3);
-        Play.Run("scene PlayAdventure 1");
-        GameData.timeStartGame = Time.time - 30;
-        Play.Shoot(new Vector3(0, 9, 0), 1.5f);
-        Assert.Equal(2, GameData.GetStarInMap(1));
+        foreach (int best in new[] { 3, 1 })
+        {
+            GameData.SetStarMap(1, best);
+            Play.Run("scene PlayAdventure 1");
+            GameData.timeStartGame = Time.time - 30;
+            Play.Shoot(new Vector3(0, 9, 0), 1.5f);
+            Assert.Equal(System.Math.Max(best, 2), GameData.GetStarInMap(1));
+        }
         Assert.Equal(3, GameData.GetMapUnlock());
     }
 

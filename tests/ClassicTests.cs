@@ -74,6 +74,23 @@ public class ClassicTests
         Assert.Equal(1, GameData.scoreX);
         Assert.False(Play.Shown("X2Item"));
         Assert.Equal("SpiderSleep", SpiderLook());
+
+        // Items eaten while another runs: an earlier one's end leaves the newer effect and the
+        // spider on.
+        DisplayItemEatting.instan.OnItem(TypeBall.arrow);
+        Play.Run("wait 30");
+        DisplayItemEatting.instan.OnItem(TypeBall.x4);
+        Play.Run("wait 1");
+        DisplayItemEatting.instan.OnItem(TypeBall.x2);
+        Play.Run("wait 47.5");
+        Assert.False(GameData.isArrowing);
+        Assert.Equal(2, GameData.scoreX);
+        Assert.False(Play.Shown("X4Item"));
+        Assert.True(Play.Shown("X2Item"));
+        Assert.Equal("SpiderAwake", SpiderLook());
+        Play.Run("wait 1");
+        Assert.Equal(1, GameData.scoreX);
+        Assert.Equal("SpiderSleep", SpiderLook());
     }
 
     [Fact]
@@ -194,6 +211,11 @@ public class ClassicTests
         // No flicker outlives its countdown: once the game has ended the row keeps its look.
         bool look = lowest.enabled;
         for (int i = 0; i < 5; i++, Play.Run("wait 0.25")) Assert.Equal(look, lowest.enabled);
+
+        // The scene loaded again with its eggs of the ended scene still listed on display: the
+        // countdown passes them by.
+        Engine.LoadScene("PlayClassic");
+        Assert.Contains("END GAME", Play.Run("wait 15"));
     }
 
     [Fact]

@@ -42,7 +42,13 @@ namespace UnityEngine
         public int layer;
         internal bool active = true, asset;
         internal readonly List<Component> components = new List<Component>();
-        public Transform transform { get; private set; }
+        Transform tra;
+        // As in Unity, an object that its scene has ended can't be reached.
+        public Transform transform
+        {
+            get { return destroyed ? throw new NullReferenceException(name + " has been destroyed") : tra; }
+            private set { tra = value; }
+        }
 
         public GameObject(string name)
         {

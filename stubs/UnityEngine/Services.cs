@@ -66,15 +66,18 @@ namespace UnityEngine
     /// A real GET in the background through .NET's HttpClient, which honours the http_proxy setting;
     /// a coroutine that yields it waits until it is answered or has failed.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         internal static readonly List<Task> inFlight = new List<Task>();
         internal volatile bool isDone;
+        readonly Task<HttpResponseMessage> request;
         public WWW(string url)
         {
-            lock (inFlight) inFlight.Add(client.GetAsync(url).ContinueWith(t => isDone = true));
+            request = client.GetAsync(url);
+            lock (inFlight) inFlight.Add(request.ContinueWith(t => isDone = true));
         }
+        public void Dispose() { if (request.IsCompletedSuccessfully) request.Result.Dispose(); }
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
     }
 
