@@ -309,8 +309,8 @@ public class CreatAndMoveBall : MonoBehaviour
                     int h = (int)obj_Egg.transform.localScale.y;
                     obj_Egg.transform.SetParent(parentEnemy.transform);
                     obj_Egg.transform.localScale = new Vector3(w * scaleFix, h * scaleFix, 0);
-                    int x = Mathf.RoundToInt((float)(j * disX));
-                    int y = Mathf.RoundToInt((float)(i * disY));
+                    int x = Mathf.RoundToInt(j * disX);
+                    int y = Mathf.RoundToInt(i * disY);
                     Vector3 v = new Vector3(x, y, 0);
                     obj_Egg.transform.localPosition = v;
                     obj_Egg.GetComponent<Ball>().isSetPos = true;

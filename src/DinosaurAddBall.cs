@@ -153,7 +153,7 @@ public class DinosaurAddBall : MonoBehaviour
     /// </summary>
     private void SetBallToGun()
     {
-        GameObject obj = Instantiate(obj_BallHolding, tra_PosCannon.position, Cannons.instan.gameObject.transform.rotation) as GameObject;
+        GameObject obj = Instantiate(obj_BallHolding, tra_PosCannon.position, Cannons.instan.gameObject.transform.rotation);
         obj.transform.SetParent(tra_PosCannon);
         obj.name = obj_BallHolding.name;
         GameData.obj_EggToGun = obj;

@@ -103,7 +103,7 @@ public class EndGame : MonoBehaviour
     {
         JsonAd jsonAd = new JsonAd();
         string url = "http://scores.example/pririvel_php/Services/Rank_postion.php?timeStamp=13789409&uOS=Android&pId=" + jsonAd.pId + "&tId=" + jsonAd.tId + "&uName=" + WWW.EscapeURL(name ?? string.Empty) + "&uScore=" + score +
-            "&uId=" + SystemInfo.deviceUniqueIdentifier.ToString() +
+            "&uId=" + SystemInfo.deviceUniqueIdentifier +
             "&uAvatar=123&uFacebookId=123456";
         WWW www = new WWW(url);
         yield return www;

@@ -222,7 +222,7 @@ public class OffBallAddScore : MonoBehaviour
         }
         int scoreEggAdd = lis_ObjBust.Count * GameData.scoreInOneEgg * GameData.scoreX;
         Vector3 posMainForScore = posTotal / lis_ObjBust.Count;
-        GameObject objScoreInstan = Instantiate(obj_ScoreAnimationPrefab, posMainForScore, Quaternion.identity) as GameObject;
+        GameObject objScoreInstan = Instantiate(obj_ScoreAnimationPrefab, posMainForScore, Quaternion.identity);
         string textAddScore = GameData.scoreX == 1 ? string.Empty + scoreEggAdd : "x" + GameData.scoreX + " " + scoreEggAdd;
         objScoreInstan.transform.GetChild(0).GetComponent<TextMeshPro>().text = textAddScore;
         objScoreInstan.transform.SetParent(transform);

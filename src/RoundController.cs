@@ -60,7 +60,7 @@ public class RoundController : MonoBehaviour {
 		// insiate first Road
 		if (gameObject.transform.childCount > 0) {
 			GameObject roadSave = gameObject.transform.GetChild (0).gameObject;
-			GameObject newRoad = Instantiate(roadSave, roadSave.transform.position, transform.rotation) as GameObject;
+			GameObject newRoad = Instantiate(roadSave, roadSave.transform.position, transform.rotation);
 			newRoad.transform.SetParent (transform);
 			//random Road
 			for (int i = 0; i < newRoad.transform.childCount; i++) {

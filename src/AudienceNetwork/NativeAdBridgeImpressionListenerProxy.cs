@@ -19,11 +19,11 @@ namespace AudienceNetwork
 
       void onLoggingImpression(AndroidJavaObject ad)
       {
-        nativeAd.executeOnMainThread((Action) (() => {
+        nativeAd.executeOnMainThread(() => {
             if (nativeAd.NativeAdWillLogImpression != null) {
                 nativeAd.NativeAdWillLogImpression();
             }
-        }));
+        });
       }
     }
 }
