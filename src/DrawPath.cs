@@ -97,7 +97,7 @@ public class DrawPath: MonoBehaviour {
 				lisPointSmoot.Add (curPoit);
 
 				// Uses only x and y; the result is in degrees, within -180 to 180.
-				float angle = Mathf.Atan2 (lisPointMove [i + 1].y - curPoit.y, lisPointMove [i + 1].x - curPoit.x) * 180 / 3.1415927f;
+				float angle = Mathf.Atan2 (lisPointMove [i + 1].y - curPoit.y, lisPointMove [i + 1].x - curPoit.x) * 180 / Mathf.PI;
 		
 				lisAngle.Add (angle);
 				oldAngle = angle;
@@ -113,7 +113,7 @@ public class DrawPath: MonoBehaviour {
 				// This needs a step above zero.
 				while (curPoit != lisPointMove [i + 1]) {
 					curPoit = Vector3.MoveTowards (curPoit, lisPointMove [i + 1], valueSmoth);
-					float angleNew = Mathf.Atan2 (lisPointMove [i + 1].y - curPoit.y, lisPointMove [i + 1].x - curPoit.x) * 180 / 3.1415927f;
+					float angleNew = Mathf.Atan2 (lisPointMove [i + 1].y - curPoit.y, lisPointMove [i + 1].x - curPoit.x) * 180 / Mathf.PI;
 					// The last step reaches the target, and Atan2(0,0) gives 0. Exact axis angles
 					// are therefore replaced by the previous angle.
 					if (angleNew != 0 && angleNew != 90 && angleNew != 270 && angleNew != 180 && angleNew != 270.0f && angleNew != 360.0f && angleNew != -90.0f) {

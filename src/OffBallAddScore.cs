@@ -42,7 +42,7 @@ public class OffBallAddScore : MonoBehaviour
     #region Off Ball When bomb
     public void SetObjAddScore(GameObject objCheck, int numberBallBroken)
     {
-        List<GameObject> lis_ObjSame = BFS(GameData.GetLisObjBallDisplay(), objCheck, numberBallBroken, 127, 248, 0.1f);
+        List<GameObject> lis_ObjSame = BFS(GameData.GetLisObjBallDisplay(), objCheck, numberBallBroken, GameData.disX, GameData.disY, GameData.epsilon);
         speedMuitileFalling = 1.5f;
         AScoreOffBallFallingLis(lis_ObjSame);
         if (nameScene.Equals("PlayClassic"))
