@@ -311,8 +311,7 @@ public class CreatAndMoveBall : MonoBehaviour
                     obj_Egg.transform.localScale = new Vector3(w * scaleFix, h * scaleFix, 0);
                     int x = Mathf.RoundToInt(j * disX);
                     int y = Mathf.RoundToInt(i * disY);
-                    Vector3 v = new Vector3(x, y, 0);
-                    obj_Egg.transform.localPosition = v;
+                    obj_Egg.transform.localPosition = new Vector3(x, y, 0);
                     obj_Egg.GetComponent<Ball>().isSetPos = true;
                     // Eggs above posYToDisplayBall start hidden and queue in creation order,
                     // lowest row first. MoveEggs reveals them in that order.

@@ -81,8 +81,7 @@ public class DinosaurAddBall : MonoBehaviour
         }
         else
         {
-            int rd = Random.Range(0, GameData.typeEggMax);
-            SetBallHold(lis_Ball[rd]);
+            SetBallHold(lis_Ball[Random.Range(0, GameData.typeEggMax)]);
         }         
     }
 
@@ -129,8 +128,7 @@ public class DinosaurAddBall : MonoBehaviour
 
                 foreach (GameObject bal in lis_Ball)
                 {
-                    Sprite sprq = bal.GetComponent<SpriteRenderer>().sprite;
-                    if (sprq == sprBallRD)
+                    if (bal.GetComponent<SpriteRenderer>().sprite == sprBallRD)
                     {
                         obj_BallHolding = bal;
                         break;
