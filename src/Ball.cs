@@ -111,18 +111,18 @@ public class Ball : MonoBehaviour, BallInterface {
   /// order.
   /// </summary>
   protected Pos GetPosToStop(List<Pos> lis_pos, Vector2 thisPos) {
-    List<float> lisDiss10 = new List<float>();
-    List<float> lisDiss10Sort = new List<float>();
+    List<float> lisDistance = new List<float>();
+    List<float> lisDistanceSort = new List<float>();
 
     if (lis_pos.Count > 0) {
 
       foreach (var pos in lis_pos) {
-        float dis8 = Vector2.Distance(thisPos, new Vector2(pos.x, pos.y));
-        lisDiss10.Add(dis8);
-        lisDiss10Sort.Add(dis8);
+        float distance = Vector2.Distance(thisPos, new Vector2(pos.x, pos.y));
+        lisDistance.Add(distance);
+        lisDistanceSort.Add(distance);
       }
-      lisDiss10Sort.Sort();
-      return lis_pos[lisDiss10.IndexOf(lisDiss10Sort[0])];
+      lisDistanceSort.Sort();
+      return lis_pos[lisDistance.IndexOf(lisDistanceSort[0])];
     }
     return posNull;
 

@@ -118,14 +118,14 @@ public class CreatAndMoveBall : MonoBehaviour
         GameObject objResult = null;
         var lis_ObjBall = GameData.GetLisObjBallDisplay();
         // Starts above any egg position; returns null when no egg is displayed.
-        float z = 10000;
+        float yMin = 10000;
         foreach (var obj in lis_ObjBall)
         {
             if (obj != null)
             {
-                if (obj.transform.position.y < z)
+                if (obj.transform.position.y < yMin)
                 {
-                    z = obj.transform.position.y;
+                    yMin = obj.transform.position.y;
                     objResult = obj;
                 }
             }

@@ -187,13 +187,13 @@ public class OffBallAddScore : MonoBehaviour
                 Transform tra_phao = obj.transform.GetChild(2);
                 if (tra_phao != null && tra_phao.gameObject.name.Contains("phao") && tra_phao.gameObject.activeInHierarchy)
                 {
-                    Transform obj_tex = tra_phao.transform.GetChild(0).transform;
-                    obj_tex.SetParent(null);
-                    Vector3 vt = obj_tex.localPosition;
+                    Transform tra_Text = tra_phao.transform.GetChild(0).transform;
+                    tra_Text.SetParent(null);
+                    Vector3 vt = tra_Text.localPosition;
                     vt.z += -10f;
-                    obj_tex.localPosition = vt;
-                    obj_tex.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-                    obj_tex.gameObject.SetActive(true);
+                    tra_Text.localPosition = vt;
+                    tra_Text.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+                    tra_Text.gameObject.SetActive(true);
                     tra_phao.gameObject.SetActive(false);
                 }
             }
